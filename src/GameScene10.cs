@@ -1,0 +1,6 @@
+/// <summary>
+/// This stage uses only the base GameScene behaviour.
+/// </summary>
+public class GameScene10 : GameScene
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary> UI下部合わせ </summary>
+public class UguiMinLower : UILowerSpaceFitter
+{
+}
