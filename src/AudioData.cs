@@ -15,6 +15,7 @@ public class AudioData : ScriptableObject
 		BgmPop,
 		BgmReggae,
 		BgmMain,
+		BgmSub,
 		SeWin,
 		SeLose,
 		SeButton,
@@ -30,6 +31,8 @@ public class AudioData : ScriptableObject
 	private AudioClip bgmReggae;
 	[SerializeField]
 	private AudioClip bgmMain;
+	[SerializeField]
+	private AudioClip bgmSub;
 
 	[SerializeField]
 	private AudioClip seWin;
@@ -56,6 +59,8 @@ public class AudioData : ScriptableObject
 			return bgmReggae;
 		case AudioName.BgmMain:
 			return bgmMain;
+		case AudioName.BgmSub:
+			return bgmSub;
 		case AudioName.SeWin:
 			return seWin;
 		case AudioName.SeLose:

@@ -96,7 +96,7 @@ namespace CalnoTra
 
             // Waits for the BGM to finish, so a looping track blocks this forever unless it is
             // stopped or faded out.
-            yield return new WaitWhile(()=>{return AudioManager.instance.IsPlayingBgm; });
+            yield return new WaitWhile(()=>{return AudioManager.Instance.IsPlayingBgm; });
 
             AsyncOperation async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
             yield return new WaitUntil(() => { return async.isDone; });

@@ -1,0 +1,60 @@
+// Stand-in for Unity's WWW: reads a local path or file:// URL at once (no network); waited on as a yield instruction.
+using System;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class WWW : CustomYieldInstruction, IDisposable
+	{
+		byte[] data = new byte[0];
+
+		public WWW(string url)
+		{
+			try
+			{
+				string path = url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url;
+				if (Uri.TryCreate(path, UriKind.Absolute, out Uri uri) && !uri.IsFile)
+				{
+					error = "Cannot connect to destination host";
+				}
+				else if (!File.Exists(path))
+				{
+					error = "Couldn't open file " + path;
+				}
+				else
+				{
+					data = File.ReadAllBytes(path);
+				}
+			}
+			catch (Exception e) when (e is IOException || e is UnauthorizedAccessException || e is UriFormatException || e is ArgumentException)
+			{
+				error = e.Message;
+			}
+			isDone = true;
+		}
+
+		public bool isDone { get; private set; }
+
+		// Null when the load succeeded.
+		public string error { get; private set; }
+
+		// Empty when the load failed.
+		public byte[] bytes { get { return data; } }
+
+		public string text { get { return Encoding.UTF8.GetString(data); } }
+
+		public override bool keepWaiting { get { return !isDone; } }
+
+		public void Dispose()
+		{
+		}
+
+		// Escapes for a URL query with UTF-8, spaces as '+'.
+		public static string EscapeURL(string s)
+		{
+			return WebUtility.UrlEncode(s);
+		}
+	}
+}
