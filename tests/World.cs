@@ -1,6 +1,8 @@
 // Test helpers: each test starts a fresh launch in its own save folder; the engine world is static, so tests run one at a time.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -21,19 +23,35 @@ public abstract class World : IDisposable
 		Relaunch();
 	}
 
-	/// <summary>A new launch of the app: the engine's world and the game's static state start again; the save file stays.</summary>
+	static List<KeyValuePair<FieldInfo, object>> initialStatics;
+
+	/// <summary>A new launch of the app: the engine's world, the host's settings and the game's static state start again; the save file stays.</summary>
 	protected static void Relaunch()
 	{
 		Engine.Reset();
 		GoogleMobileAds.AdStandIn.Reset();
 		Debug.unityLogger.logEnabled = true;
-		foreach (var type in typeof(AppData).Assembly.GetTypes())
+		Screen.width = 640;
+		Screen.height = 1136;
+		Screen.safeArea = new Rect(0, 0, 640, 1136);
+		Input.Touches.Clear();
+		initialStatics = initialStatics ?? GameStatics().Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToList();
+		foreach (var pair in initialStatics)
 		{
-			if (type.Namespace != null && type.Namespace != "CalnoTra" || type.ContainsGenericParameters) continue;
-			foreach (var f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			type.TypeInitializer?.Invoke(null, null);
+			var value = pair.Value;
+			// A static field initialized with `new T()` gets a new T, as a new process would.
+			if (value != null && !value.GetType().IsValueType && !(value is string) && !(value is Delegate) && value.GetType().GetConstructor(Type.EmptyTypes) != null)
+				value = Activator.CreateInstance(value.GetType());
+			pair.Key.SetValue(null, value);
 		}
+	}
+
+	static IEnumerable<FieldInfo> GameStatics()
+	{
+		return typeof(AppData).Assembly.GetTypes()
+			.Where(t => (t.Namespace == null || t.Namespace == "CalnoTra") && !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly);
 	}
 
 	public void Dispose()
