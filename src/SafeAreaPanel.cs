@@ -14,7 +14,7 @@ public class SafeAreaPanel : MonoBehaviour {
 	Rect lastSafeArea = new Rect (0, 0, 0, 0);
 
 	void Awake(){
-		
+		StartCoroutine (OnOrientationChangeObserver ());
 	}
 
 
