@@ -9,11 +9,14 @@ public class RankingUtility
 	/// </summary>
 	static bool hasAuthenticated = false;
 
+	// リーダーボードID
+	private const string Leaderboard_ID = "YOUR_LEADERBOARD_ID";
+
 	//--------------------------------------------------------------------------------
 	/// <summary> PlayGameServices認証 </summary>
 	public static void Auth()
 	{
-
+		Social.localUser.Authenticate(ProcessAuthentication);
 	}
 
 	private static void ProcessAuthentication(bool success)
@@ -26,7 +29,7 @@ public class RankingUtility
 	/// <summary> ランキングUI表示 </summary>
 	public static void ShowLeaderboardUI()
 	{
-		
+		Social.ShowLeaderboardUI();
 	}
 
 
@@ -34,6 +37,6 @@ public class RankingUtility
 	/// <summary> スコアを送信する </summary>
 	public static void ReportScore(long score)
 	{
-
+		Social.ReportScore(score, Leaderboard_ID, success => {});
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Android bridge (AndroidJavaObject, AndroidJavaClass, AndroidJavaRunnable): a device with no Java
 // behind it. Every Java call is recorded in AndroidJavaObject.Calls for the host; results are blank: numbers 0, bool
-// false, string null, objects new stand-ins named after where they came from.
+// false, string null, objects new stand-ins named after where they came from, unless the host set an answer.
 using System;
 using System.Collections.Generic;
 
@@ -36,6 +36,10 @@ namespace UnityEngine
 		// Every Java call so far, oldest first (host hook).
 		public static readonly List<JavaCall> Calls = new List<JavaCall>();
 
+		// What the device answers to a method or field of that name instead of the blank result, e.g. ["hasInstalledApp"] = 1
+		// (host hook).
+		public static readonly Dictionary<string, object> Answers = new Dictionary<string, object>();
+
 		public static void ClearCalls()
 		{
 			Calls.Clear();
@@ -64,7 +68,7 @@ namespace UnityEngine
 		public T Call<T>(string methodName, params object[] args)
 		{
 			Record("Call", methodName, args);
-			return Result<T>("<result of " + methodName + ">");
+			return Result<T>(methodName, "<result of " + methodName + ">");
 		}
 
 		public void CallStatic(string methodName, params object[] args)
@@ -75,19 +79,19 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
 			Record("CallStatic", methodName, args);
-			return Result<T>("<result of " + methodName + ">");
+			return Result<T>(methodName, "<result of " + methodName + ">");
 		}
 
 		public T Get<T>(string fieldName)
 		{
 			Record("Get", fieldName, null);
-			return Result<T>("<value of " + fieldName + ">");
+			return Result<T>(fieldName, "<value of " + fieldName + ">");
 		}
 
 		public T GetStatic<T>(string fieldName)
 		{
 			Record("GetStatic", fieldName, null);
-			return Result<T>("<value of " + fieldName + ">");
+			return Result<T>(fieldName, "<value of " + fieldName + ">");
 		}
 
 		public void Set<T>(string fieldName, T val)
@@ -121,8 +125,12 @@ namespace UnityEngine
 			}
 		}
 
-		static T Result<T>(string className)
+		static T Result<T>(string name, string className)
 		{
+			if (Answers.TryGetValue(name, out object answer))
+			{
+				return (T)answer;
+			}
 			if (typeof(T).IsAssignableFrom(typeof(AndroidJavaObject)))
 			{
 				return (T)(object)new AndroidJavaObject(className, true);

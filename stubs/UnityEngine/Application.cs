@@ -16,7 +16,9 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.Japanese;
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
-		public static string temporaryCachePath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin", "cache");
+		static string cachePath = Path.Combine(Path.GetTempPath(), "unity-standin", "cache");
+		// The device's cache folder always exists.
+		public static string temporaryCachePath { get { Directory.CreateDirectory(cachePath); return cachePath; } set { cachePath = value; } }
 		public static string streamingAssetsPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-standin", "StreamingAssets");
 		public static int targetFrameRate { get; set; } = -1;
 

@@ -271,6 +271,7 @@ namespace UnityEngine
 			Physics2D.Clear();
 			Time.Restart();
 			PlayerPrefs.Forget();
+			Social.Reset();
 		}
 	}
 }

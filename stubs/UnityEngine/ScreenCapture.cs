@@ -1,4 +1,4 @@
-// Stand-in for Unity's ScreenCapture (renderer stand-in): a screenshot is a blank 1x1 PNG written at once.
+// Stand-in for Unity's ScreenCapture (renderer stand-in): a screenshot is a blank 1x1 PNG, written after the frame, as Unity does.
 using System.IO;
 
 namespace UnityEngine
@@ -19,8 +19,11 @@ namespace UnityEngine
 		public static void CaptureScreenshot(string filename, int superSize = 1)
 		{
 			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(Application.persistentDataPath, filename);
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			File.WriteAllBytes(path, BlankPng);
+			Engine.NextFrame(() =>
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(path));
+				File.WriteAllBytes(path, BlankPng);
+			});
 		}
 	}
 }

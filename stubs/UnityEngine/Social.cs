@@ -19,7 +19,7 @@ namespace UnityEngine
 {
 	public static class Social
 	{
-		public static ILocalUser localUser { get; } = new LocalUser();
+		public static ILocalUser localUser { get; private set; } = new LocalUser();
 
 		// Scores reported while signed in, per leaderboard id, oldest first (host hook).
 		public static readonly Dictionary<string, List<long>> Scores = new Dictionary<string, List<long>>();
@@ -47,6 +47,14 @@ namespace UnityEngine
 		public static void ShowLeaderboardUI()
 		{
 			LeaderboardShownCount++;
+		}
+
+		// A new launch: nobody signed in, no scores, the UI never shown.
+		internal static void Reset()
+		{
+			localUser = new LocalUser();
+			Scores.Clear();
+			LeaderboardShownCount = 0;
 		}
 
 		sealed class LocalUser : ILocalUser

@@ -1,7 +1,6 @@
 // Stand-in for Unity's WWW: reads a local path or file:// URL at once (no network); waited on as a yield instruction.
 using System;
 using System.IO;
-using System.Net;
 using System.Text;
 
 namespace UnityEngine
@@ -51,10 +50,18 @@ namespace UnityEngine
 		{
 		}
 
-		// Escapes for a URL query with UTF-8, spaces as '+'.
+		// Escapes as Unity does: UTF-8, spaces as '+', control, non-ASCII and @&;:<>=?"'/\!#%+$,{}|^[]` bytes as
+		// lowercase %xx.
 		public static string EscapeURL(string s)
 		{
-			return WebUtility.UrlEncode(s);
+			var sb = new StringBuilder();
+			foreach (byte b in Encoding.UTF8.GetBytes(s))
+			{
+				if (b == ' ') sb.Append('+');
+				else if (b < 32 || b > 126 || "@&;:<>=?\"'/\\!#%+$,{}|^[]`".IndexOf((char)b) >= 0) sb.Append('%').Append(b.ToString("x2"));
+				else sb.Append((char)b);
+			}
+			return sb.ToString();
 		}
 	}
 }
