@@ -21,5 +21,7 @@ public class ChangePanel : ChangeRoom
 
     public void OnClickStageButton(int stageNumber)
     {
+        AppData.StageNumber = stageNumber;
+        titleScene.ChangeGameBeforeScene();
     }
 }

@@ -15,6 +15,7 @@ namespace UnityEngine.Events
 		{
 			public Object target;
 			public MethodInfo method;
+			public object[] arguments;
 		}
 
 		internal List<PersistentCall> persistent = new List<PersistentCall>();
@@ -30,13 +31,13 @@ namespace UnityEngine.Events
 			var calls = persistent.ToArray();
 			var listeners = runtime.ToArray();
 			foreach (var call in calls)
-				if (call.target) call.method.Invoke(call.target, call.method.GetParameters().Length == 0 ? null : args);
+				if (call.target) call.method.Invoke(call.target, call.arguments ?? (call.method.GetParameters().Length == 0 ? null : args));
 			foreach (var listener in listeners) listener.DynamicInvoke(args);
 		}
 
-		internal void AddPersistent(Delegate call)
+		internal void AddPersistent(Delegate call, object[] arguments = null)
 		{
-			persistent.Add(new PersistentCall { target = call.Target as Object, method = call.Method });
+			persistent.Add(new PersistentCall { target = call.Target as Object, method = call.Method, arguments = arguments });
 		}
 
 		// A clone keeps the persistent listeners, pointed at the cloned objects; runtime listeners are not serialized.
@@ -48,7 +49,7 @@ namespace UnityEngine.Events
 			foreach (var call in persistent)
 			{
 				var target = call.target != null && map.TryGetValue(call.target, out var mapped) ? mapped : call.target;
-				copy.persistent.Add(new PersistentCall { target = target, method = call.method });
+				copy.persistent.Add(new PersistentCall { target = target, method = call.method, arguments = call.arguments });
 			}
 			return copy;
 		}
@@ -85,5 +86,8 @@ namespace UnityEditor.Events
 		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { unityEvent.AddPersistent(call); }
 
 		public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) { unityEvent.AddPersistent(call); }
+
+		/// <summary>A listener with an int argument set in the inspector (a stage button's number).</summary>
+		public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument) { unityEvent.AddPersistent(call, new object[] { argument }); }
 	}
 }
