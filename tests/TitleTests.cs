@@ -60,6 +60,8 @@ public class TitleTests : World
 		Assert.False(FadeManager.Instance.ShowsFade);
 		Assert.Equal(1, AppData.MaxStageNumber);
 		Assert.Single(GoogleMobileAds.AdStandIn.Banners);
+		Assert.Single(Object.FindObjectsOfType<FadeManager>());
+		Assert.Single(Object.FindObjectsOfType<AudioManager>());
 		Assert.Empty(Engine.Exceptions);
 	}
 
