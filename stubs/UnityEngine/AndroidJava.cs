@@ -82,26 +82,10 @@ namespace UnityEngine
 			return Result<T>(methodName, "<result of " + methodName + ">");
 		}
 
-		public T Get<T>(string fieldName)
-		{
-			Record("Get", fieldName, null);
-			return Result<T>(fieldName, "<value of " + fieldName + ">");
-		}
-
 		public T GetStatic<T>(string fieldName)
 		{
 			Record("GetStatic", fieldName, null);
 			return Result<T>(fieldName, "<value of " + fieldName + ">");
-		}
-
-		public void Set<T>(string fieldName, T val)
-		{
-			Record("Set", fieldName, new object[] { val });
-		}
-
-		public void SetStatic<T>(string fieldName, T val)
-		{
-			Record("SetStatic", fieldName, new object[] { val });
 		}
 
 		public void Dispose()

@@ -77,22 +77,6 @@ namespace UnityEngine
 			return target;
 		}
 
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			if (objectToOverwrite == null)
-			{
-				throw new ArgumentNullException(nameof(objectToOverwrite));
-			}
-			if (string.IsNullOrWhiteSpace(json))
-			{
-				return;
-			}
-			using (JsonDocument document = Parse(json))
-			{
-				ReadObject(document.RootElement, objectToOverwrite, 0);
-			}
-		}
-
 		static JsonDocument Parse(string json)
 		{
 			JsonDocument document;

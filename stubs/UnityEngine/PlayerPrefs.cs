@@ -32,42 +32,16 @@ namespace UnityEngine
 			}
 		}
 
-		public static int GetInt(string key, int defaultValue = 0)
-		{
-			return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		}
-
-		public static void SetInt(string key, int value) { Set(key, value); }
-
-		public static void SetFloat(string key, float value) { Set(key, value); }
 
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 
 		public static bool HasKey(string key)
 		{
 			return Values.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Values.Remove(key);
-			Write();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Write();
 		}
 
 		public static void Save()

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public class WWW : CustomYieldInstruction, IDisposable
+	public class WWW : CustomYieldInstruction
 	{
 		byte[] data = new byte[0];
 
@@ -42,13 +42,7 @@ namespace UnityEngine
 		// Empty when the load failed.
 		public byte[] bytes { get { return data; } }
 
-		public string text { get { return Encoding.UTF8.GetString(data); } }
-
 		public override bool keepWaiting { get { return !isDone; } }
-
-		public void Dispose()
-		{
-		}
 
 		// Escapes as Unity does: UTF-8, spaces as '+', control, non-ASCII and @&;:<>=?"'/\!#%+$,{}|^[]` bytes as
 		// lowercase %xx.
