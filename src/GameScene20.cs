@@ -109,7 +109,7 @@ public class GameScene20 : GameScene
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySe(AudioData.AudioName.SeWin);
         // 今日のクリア数の更新
         AppData.TodaysClearCount++;
-        AppData.MaxStageNumber++;
+        AppData.MaxStageNumber = AppData.StageNumber + 1;
 
         // コンプリートダイアログを表示
         GameObject completeDialog = Instantiate(completeDialogBase);

@@ -138,11 +138,13 @@ public static class StageKit
 	/// <summary>A finger down on the object (at its world position).</summary>
 	public static void Down(Component c) { ExecuteEvents.Execute(c.gameObject, Data(c.transform.position, c.transform.position), ExecuteEvents.pointerDownHandler); }
 
+	/// <summary>The finger lifted from the object.</summary>
+	public static void Up(Component c) { ExecuteEvents.Execute(c.gameObject, Data(c.transform.position, c.transform.position), ExecuteEvents.pointerUpHandler); }
+
 	/// <summary>A tap: pointer down, up and click on the object.</summary>
 	public static void Tap(Component c)
 	{
-		Down(c);
-		ExecuteEvents.Execute(c.gameObject, Data(c.transform.position, c.transform.position), ExecuteEvents.pointerUpHandler);
+		Down(c); Up(c);
 		ExecuteEvents.Execute(c.gameObject, Data(c.transform.position, c.transform.position), ExecuteEvents.pointerClickHandler);
 	}
 
