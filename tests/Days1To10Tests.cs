@@ -1,0 +1,276 @@
+// Days 1 to 10: each stage's own rules, played to its clear and to its failure.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+using Xunit;
+using static Builders;
+using static StageKit;
+using Kind = ItemBase.ItemKind;
+using PK = Player.PlayerKind;
+
+/// <summary>A clip event's or an inspector listener's target: counts its calls and shows Target (as a SetActive(true) listener would).</summary>
+public class Cue : MonoBehaviour
+{
+	public int N; public GameObject Target;
+	public void Hit() { N++; if (Target) Target.SetActive(true); }
+}
+
+public class Days1To10Tests : World
+{
+	static bool Guard => FadeManager.Instance.ShowsTouchGuard;
+	static string Spr(Component c) { return c.GetComponent<Image>().sprite.name; }
+	static string Playing(Component c) { return c.GetComponent<Animator>().CurrentClipName; }
+	static Image Img(string n, Transform p, bool on = true) { var go = Pic(n, p); go.SetActive(on); return go.GetComponent<Image>(); }
+	static Animator Anm(string n, Transform p, bool on, params AnimationClip[] clips) { return Animator(Img(n, p, on).gameObject, clips); }
+	static AnimationClip Fin(string n, float len = 1) { return Anim(n, len, len.ToString(System.Globalization.CultureInfo.InvariantCulture) + ":OnFinishedAnimation"); }
+	static AnimationFinishedEvent Relay(Component c, UnityAction a = null)
+	{
+		var e = c.gameObject.AddComponent<AnimationFinishedEvent>();
+		if (a != null) UnityEventTools.AddPersistentListener(Get<UnityEvent>(e, "onFinishedAnimationEvent"), a);
+		return e;
+	}
+	static AngryMan Man(Stage s, Kind kind, float x, float y, UnityAction put = null, UnityAction touch = null, params object[] f)
+	{
+		var m = Tray<AngryMan>("AngryMan", s.Panel, kind, x, y, put, touch, f);
+		return Set(m, "angryManAnimator", Animator(m.gameObject, Anim("GetAngry", 1), Anim("AngryMan", 1)));
+	}
+	static Player Friend(Stage s, PK kind, bool canCatch, UnityAction miss = null, bool on = true)
+	{
+		var p = Player(s.Panel, kind, canCatch);
+		if (miss != null) UnityEventTools.AddPersistentListener(Get<UnityEvent>(p, "onMissCatchEvent"), miss);
+		p.gameObject.SetActive(on);
+		return p;
+	}
+	static string Cleared() { return Spr(WaitDialog("GameClearDialog").transform.Find("Player")); }
+	static string Failed() { return Spr(WaitDialog("GameOverDialog").transform.Find("Demon")); }
+
+	[Fact]
+	public void Day1HowToPopsUpAfterTheFadeOnTheFirstPlayOnly()
+	{
+		MainCamera(); AppData.LoadGameData(); TitleHost.Managers();
+		UnityEngine.SceneManagement.SceneManager.Register("GameScene1", () => Build<GameScene1>(1));
+		CalnoTra.SceneManager.Instance.LoadSceneWithFade("GameScene1", null);
+		Engine.RunUntil(() => Object.FindObjectOfType<GameScene1>(), 5);
+		Engine.Step(2);
+		Assert.True(FadeManager.Instance.ShowsFade);
+		Assert.Null(Dialog("HowToDialog"));
+		Assert.NotNull(WaitDialog("HowToDialog"));
+		Assert.False(FadeManager.Instance.ShowsFade);
+		Relaunch();
+		Load<GameScene1>(1);
+		Assert.True(AppData.DidShowFirstHowto);
+		Engine.RunFor(2);
+		Assert.Null(Dialog("HowToDialog"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void Day2EarlyTapMakesTheDemonJumpTwiceAndTheLadderLetsTheFriendBeCaught()
+	{
+		var s = Build<GameScene2>(2); var g = s.As<GameScene2>();
+		var panel = Ui("ClearPanel", s.Canvas).transform;
+		var demon = Anm("Demon", s.Panel, false, Anim("Jump", 1, "0.5:Hit"), Fin("MoveUp", 1.3f));
+		var jumps = demon.gameObject.AddComponent<Cue>();
+		Relay(demon, g.OnFinishedClearAnimation);
+		var player = Friend(s, PK.man, false, g.DemonJumpAnimation);
+		var ladder = Item<ItemBase>("Ladder", s.Panel, Kind.Stepladder, 250, -250);
+		var wall = Tray<ItemTrayBase>("Wall", s.Panel, Kind.Stepladder, 250, 250, g.OnPutStepladderEvent);
+		Set(g, "ClearAnimationPanel", panel, "demonAnimator", demon, "clearAnimationSprite", Sprite("DemonClear"), "player", player);
+		Engine.Step(1);
+		Tap(player);
+		Assert.True(demon.gameObject.activeSelf && Guard);
+		Engine.RunFor(1.9f);
+		Assert.True(Guard);
+		Engine.RunFor(0.2f);
+		Assert.Equal(2, jumps.N);
+		Assert.False(demon.gameObject.activeSelf || Guard);
+		PickUp(ladder); DragOnto(ladder, wall);
+		Tap(player);
+		Engine.RunFor(1.2f);
+		Assert.Same(panel, demon.transform.parent);
+		Assert.Equal(("MoveUp", "Demon"), (Playing(demon), Spr(demon)));
+		Engine.RunFor(0.2f);
+		Assert.Equal("DemonClear", Spr(demon));
+		Assert.Equal("ManLose", Cleared());
+		Assert.Equal(3, AppData.MaxStageNumber);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	static (GameScene3, AngryMan, Player, ItemBase, ItemTrayBase, Image) Day3()
+	{
+		var s = Build<GameScene3>(3); var g = s.As<GameScene3>();
+		var water = Anm("Water", s.Panel, false, Fin("ShootAngryMan"), Fin("ShootPlayer"));
+		var demon = Anm("Demon", s.Panel, false, Fin("CatchAngryman"), Fin("CatchPlayer"));
+		Relay(demon);
+		var man = Man(s, Kind.WaterGun, 0, 300, g.OnShootAngryMan, g.OnTouchAngryMan);
+		var player = Friend(s, PK.woman, false, g.OnTouchPlayer);
+		var spot = Tray<ItemTrayBase>("PlayerSpot", s.Panel, Kind.WaterGun, -250, 250, g.OnShootPlayer);
+		Set(g, "player", player, "angryMan", man, "water", Relay(water), "waterAnimator", water, "rock", Img("Rock", s.Panel), "waterGun", Img("WaterGun", s.Panel, false),
+			"demon", demon.GetComponent<Image>(), "demonWinImage", Sprite("DemonWin"), "demonLoseImage", Sprite("DemonLose"));
+		var gun = Item<ItemBase>("Gun", s.Panel, Kind.WaterGun, 250, -250);
+		Engine.Step(1);
+		return (g, man, player, gun, spot, demon.GetComponent<Image>());
+	}
+
+	[Fact]
+	public void Day3WaterOnTheAngryManLocksHimAndTheRockAndLetsTheFriendBeCaught()
+	{
+		var (g, man, player, gun, _, demon) = Day3();
+		PickUp(gun); DragOnto(gun, man);
+		Assert.True(Guard);
+		Engine.RunFor(2f);
+		Assert.False(Get<Image>(g, "rock").raycastTarget || man.CanTouch || Get<Image>(g, "waterGun").gameObject.activeSelf || Guard);
+		Tap(man);
+		Assert.False(demon.gameObject.activeSelf);
+		Tap(player);
+		Assert.Equal("WomanLose", Cleared());
+		Assert.Equal("DemonWin", demon.sprite.name);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Theory, InlineData(0), InlineData(1), InlineData(2)]
+	public void Day3TouchingTheAngryManOrTheFriendOrShootingTheFriendFails(int way)
+	{
+		var (_, man, player, gun, spot, demon) = Day3();
+		if (way == 0) Tap(man); else if (way == 1) Tap(player); else { PickUp(gun); DragOnto(gun, spot); }
+		Assert.Equal("ManLose", Failed());
+		Assert.Equal(way < 2 ? "DemonLose" : "Demon", demon.sprite.name);
+		Assert.Equal("GetAngry", Playing(man));
+	}
+
+	static (Stage, GameObject, GameObject, int[]) Day4()
+	{
+		var s = Build<GameScene4>(4); var g = s.As<GameScene4>();
+		var dialog = Ui("KeyCommandDialog", s.Prefabs);
+		Add<KeyCommandDialog>(dialog, "message", Ui("Message", dialog.transform, typeof(Text)).GetComponent<Text>());
+		var friend = Friend(s, PK.man, true, null, false).gameObject;
+		var man = Man(s, Kind.None, 0, 300).gameObject;
+		man.SetActive(false);
+		Set(g, "commandText", Ui("CommandText", s.Canvas, typeof(Text)).GetComponent<Text>(), "keyCommandDialogBase", dialog,
+			"playerBox", Box<Box>("PlayerBox", s.Panel, friend, "canTouch", false), "angryManBox", Box<AngryManBox>("ManBox", s.Panel, man, "canTouch", false));
+		for (int k = 0; k < 4; k++) UnityEventTools.AddIntPersistentListener(Ui("Key" + k, s.Canvas, typeof(Image), typeof(Button)).GetComponent<Button>().onClick, g.OnClickJyuujikeyButton, k);
+		Engine.Step(1);
+		var lines = Dialog("KeyCommandDialog").GetComponentInChildren<Text>().text.Split('\n');
+		return (s, friend, man, lines.Skip(lines.Length - 4).Select(l => "上右下左".IndexOf(l)).ToArray());
+	}
+
+	static void Keys(Stage s, IEnumerable<int> keys) { foreach (var k in keys) Press(s.Canvas.gameObject, "Key" + k); }
+
+	[Fact]
+	public void Day4CommandIsShownThenFadedAndTheRightKeysOpenTheFriendsBox()
+	{
+		var (s, friend, man, keys) = Day4();
+		var panel = Get<Image>(FadeManager.Instance, "dialogPanel");
+		Assert.True(keys.All(k => k >= 0));
+		Engine.RunFor(2.5f);
+		Assert.Equal(1f, panel.color.a);
+		Engine.RunFor(0.6f);
+		Assert.Null(Dialog("KeyCommandDialog"));
+		Assert.Equal(0.5f, panel.color.a);
+		Keys(s, keys);
+		Assert.Equal(string.Join(" ", keys.Select(k => "上右下左"[k])), Get<Text>(s.Scene, "commandText").text);
+		Assert.True(friend.activeSelf);
+		Assert.False(man.activeSelf);
+		Engine.Step(1);
+		Tap(friend.GetComponent<Player>());
+		Assert.Equal("ManLose", Cleared());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void Day4AWrongKeyOrSixKeysAngerTheMan(bool sixKeys)
+	{
+		var (s, friend, man, keys) = Day4();
+		if (!sixKeys) keys[3] = (keys[3] + 1) % 4;
+		Keys(s, keys);
+		Assert.Equal(sixKeys, friend.activeSelf);
+		Assert.Equal(!sixKeys, man.activeSelf);
+		Keys(s, new[] { 0, 0 });
+		Assert.True(man.activeSelf);
+		Assert.Equal("WomanLose", Failed());
+	}
+
+	ItemTrayBase lure; Animator left, right;
+
+	(Stage, Player, AngryMan) Day5()
+	{
+		var s = Build<GameScene5>(5); var g = s.As<GameScene5>();
+		var man = Man(s, Kind.Cola, 0, 300, g.OnLureAngryManEvent, null, "canPutItem", false);
+		var player = Friend(s, PK.woman, false, g.OnMissCatchPlayer);
+		left = Anm("LeftCat", s.Panel, true, Anim("CatWalk", 1), Anim("Cat", 1));
+		right = Anm("RightCat", s.Panel, false, Anim("CatWalk", 1), Anim("Cat", 1));
+		lure = Tray<ItemTrayBase>("Setaria", s.Panel, Kind.Setaria, -250, -250, null, g.OnLureCatEvent);
+		Set(g, "player", player, "angryMan", man, "leftRoomCat", left.GetComponent<RectTransform>(), "rightRoomCat", right.GetComponent<RectTransform>(),
+			"leftCatAnimator", left, "rightCatAnimator", right);
+		return (s, player, man);
+	}
+
+	[Fact]
+	public void Day5CatLureStepsTheCatIntoTheRightRoomThenTwoManLuresLetTheFriendBeCaught()
+	{
+		var (s, player, man) = Day5();
+		var colas = new[] { 250, 350 }.Select(x => Item<ItemBase>("Cola", s.Panel, Kind.Cola, x, -250)).ToArray();
+		Engine.Step(1);
+		PickUp(colas[0]); DragOnto(colas[0], man);
+		Assert.Same(s.Slots[0].transform, colas[0].transform.parent);
+		void Lure() { Tap(lure); Assert.True(Guard); Engine.RunFor(2.1f); Assert.False(Guard); }
+		Lure();
+		Assert.Equal((new Vector3(220, 150), "Cat", false), (left.transform.localPosition, Playing(left), man.CanPutItem));
+		Lure();
+		Assert.False(left.gameObject.activeSelf);
+		Assert.True(right.gameObject.activeSelf && man.CanPutItem);
+		Lure(); Lure();
+		Assert.Equal((new Vector3(400, 0), "Cat"), (right.transform.localPosition, Playing(right)));
+		DragOnto(colas[0], man);
+		Assert.Equal("GetAngry", Playing(man));
+		Engine.RunFor(1.5f);
+		Assert.Equal((new Vector3(-200, 280), "AngryMan", false, false), (man.transform.localPosition, Playing(man), player.CanCatch, Guard));
+		PickUp(colas[1]); DragOnto(colas[1], man);
+		Assert.True(player.CanCatch);
+		Engine.RunFor(1.5f);
+		Assert.False(man.gameObject.activeSelf || Guard);
+		Tap(player);
+		Assert.Equal("WomanLose", Cleared());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	(Stage, Player, AngryMan) Day6()
+	{
+		var s = Build<GameScene6>(6); var g = s.As<GameScene6>();
+		var man = Man(s, Kind.Clock, 0, 300, g.OnSurpriseAngryManEvent);
+		var player = Friend(s, PK.man, false, g.OnMissCatchPlayer);
+		Set(g, "player", player, "angryMan", man);
+		return (s, player, man);
+	}
+
+	[Fact]
+	public void Day6SurpriseSendsTheManOffAndLetsTheFriendBeCaught()
+	{
+		var (s, player, man) = Day6();
+		var clock = Item<ItemBase>("Clock", s.Panel, Kind.Clock, 250, -250);
+		Engine.Step(1);
+		PickUp(clock); DragOnto(clock, man);
+		Assert.True(player.CanCatch && Guard);
+		Assert.Equal("GetAngry", Playing(man));
+		Engine.RunFor(0.7f);
+		Assert.Equal(new Vector3(0, 300), man.transform.localPosition);
+		Engine.RunFor(2.2f);
+		Assert.Equal(new Vector3(-500, 400), man.transform.localPosition);
+		Assert.False(man.gameObject.activeSelf || Guard);
+		Tap(player);
+		Assert.Equal("ManLose", Cleared());
+	}
+
+	[Theory, InlineData(5), InlineData(6)]
+	public void Days5And6AMissedCatchAngersTheMan(int day)
+	{
+		var (_, friend, angry) = day == 5 ? Day5() : Day6();
+		Engine.Step(1);
+		Tap(friend);
+		Assert.Equal("GetAngry", Playing(angry));
+		Assert.Equal(day == 5 ? "ManLose" : "WomanLose", Failed());
+	}
+}
