@@ -273,4 +273,173 @@ public class Days1To10Tests : World
 		Assert.Equal("GetAngry", Playing(angry));
 		Assert.Equal(day == 5 ? "ManLose" : "WomanLose", Failed());
 	}
+
+	GameScene7 g7; ItemTrayBase balloon, tree;
+
+	Stage Day7()
+	{
+		var s = Build<GameScene7>(7); g7 = s.As<GameScene7>();
+		var ball = Anm("Ball", s.Panel, false, Fin("ThrowBall"), Fin("ThrowChestnut"));
+		var ballR = Anm("BallRight", s.Panel, false, Fin("ThrowBallRightRoom"), Fin("ThrowTennisballToChestnut"));
+		var manR = Man(s, Kind.None, 400, 0);
+		manR.gameObject.SetActive(false);
+		Set(g7, "angryMan", Man(s, Kind.None, -250, 0), "angryManRightRoom", manR, "ballAnimator", ball, "ballRightRoomAnimator", ballR,
+			"ballonItemTray", balloon = Tray<ItemTrayBase>("Balloon", s.Panel, Kind.Chestnut, 0, 300, g7.ThrowChestnut),
+			"chestnutItemTray", tree = Tray<ItemTrayBase>("Tree", s.Panel, Kind.Baseball, 640, 300, g7.ThrowBassballToChestnut),
+			"bassballBall", Sprite("Baseball"), "tennisBall", Sprite("Tennis"), "chestnut", Sprite("Chestnut"), "crackedBalloon", Sprite("Cracked"),
+			"demon", Img("Demon", s.Panel, false).gameObject, "demonRightRoom", Img("DemonRight", s.Panel, false).gameObject, "ballAnimationEvent", Relay(ball), "ballToChestnutAnimation", Relay(ballR),
+			"chestnutAnimator1", Anm("Nut1", s.Panel, true, Anim("FallDownChestnut", 1)), "chestnutAnimator2", Anm("Nut2", s.Panel, true, Anim("FallDownChestnut2", 1)),
+			"player", Friend(s, PK.woman, true, null, false).GetComponent<RectTransform>(), "demonLoseSprite", Sprite("DemonLose"), "demonWinSprite", Sprite("DemonWin"));
+		return s;
+	}
+
+	T F<T>(string field) { return Get<T>(g7, field); }
+
+	[Fact]
+	public void Day7BaseballDropsTheChestnutsAndAChestnutCracksTheBalloonAndBringsTheFriendDown()
+	{
+		var s = Day7();
+		var baseball = Item<EventItem>("Baseball", s.Panel, Kind.Baseball, 250, -250);
+		var nut = Item<EventItem>("Nut", s.Panel, Kind.Chestnut, 350, -250);
+		Engine.Step(1);
+		PickUp(baseball); DragOnto(baseball, tree);
+		Engine.RunFor(1.5f);
+		Assert.Equal(("FallDownChestnut", "FallDownChestnut2"), (Playing(F<Animator>("chestnutAnimator1")), Playing(F<Animator>("chestnutAnimator2"))));
+		Engine.RunFor(1f);
+		Assert.False(F<Animator>("chestnutAnimator1") || F<Animator>("chestnutAnimator2") || F<GameObject>("demonRightRoom").activeSelf || Guard);
+		PickUp(nut); DragOnto(nut, balloon);
+		Assert.Equal("Chestnut", Spr(F<Animator>("ballAnimator")));
+		Engine.RunFor(2.5f);
+		var player = F<RectTransform>("player");
+		Assert.Equal(("Cracked", false, false), (Spr(balloon), balloon.CanPutItem, balloon.CanPutWrongItem));
+		Assert.Equal(new Vector3(0, -180), player.localPosition);
+		Assert.True(player.gameObject.activeSelf && !Guard);
+		Tap(player);
+		Assert.Equal("WomanLose", Cleared());
+		Assert.Equal("DemonWin", Spr(F<GameObject>("demon").transform));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void Day7AWrongBallOnTheBalloonOrAtTheTreeAngersAMan(bool atTree)
+	{
+		var s = Day7();
+		var tennis = Item<EventItem>("Ball", s.Panel, Kind.Tennis, 250, -250);
+		Engine.Step(1);
+		PickUp(tennis); DragOnto(tennis, atTree ? tree : balloon);
+		Assert.Equal("Tennis", Spr(F<Animator>(atTree ? "ballRightRoomAnimator" : "ballAnimator")));
+		Assert.Equal("ManLose", Failed());
+		Assert.Equal("DemonLose", Spr(F<GameObject>(atTree ? "demonRightRoom" : "demon").transform));
+		Assert.Equal(atTree ? new Vector3(750, 0) : new Vector3(-250, 0), F<AngryMan>(atTree ? "angryManRightRoom" : "angryMan").transform.localPosition);
+	}
+
+	(Stage, Player, PlayerBox, ItemBase, ItemTrayBase, Image, GameObject) Day8()
+	{
+		var s = Build<GameScene8>(8); var g = s.As<GameScene8>();
+		var friend = Friend(s, PK.man, true, null, false);
+		var box = Box<PlayerBox>("Egg", s.Panel, friend.gameObject, "canTouch", false, "openTouchCount", 1, "crackBoxSprite", Sprite("Crack"));
+		var monster = Img("Monster", s.Panel, false).gameObject;
+		var chest = Tray<MonsterBox>("Chest", s.Panel, Kind.Pole, -250, 250);
+		var girl = Tray<ItemTrayBase>("Girl", s.Panel, Kind.Shinai, 250, 250, g.OnPutShinai);
+		var holder = Img("GirlAttack", s.Panel, false);
+		var stick = Anm("Stick", holder.transform, true, Fin("Attack"));
+		Relay(stick, g.OnFinishedShinaiAttack);
+		var shinai = Item<ItemBase>("Shinai", s.Panel, Kind.Shinai, 250, -250);
+		UnityEventTools.AddPersistentListener(shinai.OnGetItem, g.OnGetShinai);
+		Set(chest, "boxImage", chest.GetComponent<Image>(), "opendBoxSprite", Sprite("OpenedChest"), "monster", monster.AddComponent<Monster>());
+		Set(g, "playerBox", box, "monsterBox", chest, "shinaiAnimator", stick, "girlLoseImage", Sprite("GirlLose"));
+		Engine.Step(1);
+		return (s, friend, box, shinai, girl, holder, monster);
+	}
+
+	[Fact]
+	public void Day8ShinaiLetsTheFriendsBoxBeTappedOpen()
+	{
+		var (_, friend, box, shinai, _, _, _) = Day8();
+		Tap(box);
+		Assert.Equal("Egg", Spr(box));
+		PickUp(shinai);
+		Tap(box); Tap(box);
+		Assert.True(friend.gameObject.activeSelf);
+		Engine.Step(1);
+		Tap(friend);
+		Assert.Equal("ManLose", Cleared());
+	}
+
+	[Fact]
+	public void Day8ShinaiOnTheGirlLetsTheMonsterOut()
+	{
+		var (_, _, _, shinai, girl, holder, monster) = Day8();
+		PickUp(shinai); DragOnto(shinai, girl);
+		Assert.True(holder.gameObject.activeSelf && Guard);
+		Engine.RunFor(1.4f);
+		Assert.Equal(("GirlLose", true), (holder.sprite.name, monster.activeSelf));
+		Assert.Equal("WomanLose", Failed());
+	}
+
+	(Stage, ItemBase, ItemTrayBase, ItemTrayBase, Image, Animator) Day9()
+	{
+		var s = Build<GameScene9>(9); var g = s.As<GameScene9>();
+		var tv = Img("Tv", s.Panel);
+		var tray = Tray<ItemTrayBase>("TvTray", s.Panel, Kind.TvRemocon, 0, 300, g.OnPutTvRemoconEvent);
+		var deck = Tray<ItemTrayBase>("Deck", s.Panel, Kind.Video, -250, 300, g.OnPutVideoEvent);
+		var remote = Item<ItemBase>("Remote", s.Panel, Kind.TvRemocon, 250, -250);
+		var bg = Anm("Background", s.Canvas, true, Anim("BlackOut", 1));
+		Set(g, "tv", tv, "tvRemocon", remote, "gameOverTvSprite", Sprite("TvOver"), "tvSprites", new[] { "Ch1", "Ch2", "Ch3" }.Select(Sprite).ToList(),
+			"sandstormTv", Sprite("Sandstorm"), "itemTray", tray, "backgroundAnimator", bg);
+		return (s, remote, tray, deck, tv, bg);
+	}
+
+	[Fact]
+	public void Day9ThreeRemoteUsesChangeTheChannelThriceAndClearTheDay()
+	{
+		var (_, remote, tray, _, tv, _) = Day9();
+		Engine.Step(1);
+		var seen = new List<string>();
+		for (int i = 0; i < 3; i++)
+		{
+			PickUp(remote); DragOnto(remote, tray);
+			Assert.Equal(("Sandstorm", true), (tv.sprite.name, Guard));
+			Engine.RunFor(0.5f);
+			seen.Add(tv.sprite.name + Guard);
+		}
+		Assert.Equal(new[] { "Ch1False", "Ch2False", "Ch3True" }, seen);
+		Assert.Equal("WomanLose", Cleared());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Theory, InlineData(false), InlineData(true)]
+	public void Day9TheVideoFailsAndAWrongItemBlacksTheRoomOut(bool video)
+	{
+		var (s, _, tray, deck, tv, bg) = Day9();
+		var item = Item<EventItem>("Thing", s.Panel, video ? Kind.Video : Kind.Stone, 350, -250);
+		Engine.Step(1);
+		PickUp(item); DragOnto(item, video ? deck : tray);
+		if (video) { Assert.Equal("TvOver", tv.sprite.name); Assert.Equal("ManLose", Failed()); return; }
+		Assert.Equal(("Sandstorm", "BlackOut", false, true), (tv.sprite.name, Playing(bg), tray.gameObject.activeSelf, Guard));
+		Engine.RunFor(3);
+		Assert.Null(Dialog("GameOverDialog"));
+	}
+
+	[Fact]
+	public void Day10BoxItemCatchAndClearOnTheBaseScene()
+	{
+		var s = Build<GameScene10>(10);
+		var key = Item<ItemBase>("Key", s.Panel, Kind.Key, 250, -250);
+		key.gameObject.SetActive(false);
+		var box = Box<Box>("Closet", s.Panel, key.gameObject);
+		var cue = new GameObject("Cue").AddComponent<Cue>();
+		cue.Target = Friend(s, PK.man, true, null, false).gameObject;
+		var door = Tray<ItemTrayBase>("Door", s.Panel, Kind.Key, 0, 300, cue.Hit);
+		Engine.Step(1);
+		Tap(box);
+		Engine.Step(1);
+		PickUp(key); DragOnto(key, door);
+		Assert.True(cue.Target.activeSelf);
+		Engine.Step(1);
+		Tap(cue.Target.transform);
+		Assert.Equal("ManLose", Cleared());
+		Assert.Equal(11, AppData.MaxStageNumber);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
