@@ -151,9 +151,10 @@ namespace UnityEngine
 			{
 				foreach (Transform child in go.transform) DestroyNow(child.gameObject);
 				bool active = go.activeInHierarchy;
+				// As in Unity, an object being destroyed is no longer found (FindObjectOfType in OnDestroy).
+				world.Remove(go);
 				foreach (var c in go.components.ToArray()) DestroyComponent(c, active);
 				if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
-				world.Remove(go);
 				go.destroyed = true;
 			}
 			else if (obj is Component c)
