@@ -322,6 +322,7 @@ public class Days11To20Tests : World
 		Press(WaitDialog("GetItemDialog"), "CloseButton");
 		Engine.Step(1);
 		Assert.False(pool.gameObject.activeSelf);
+		Assert.Same(s.Slots[0].transform, item.transform.parent);
 		DragOnto(item, tray);
 		Assert.True(tray.CanTouch);
 		Assert.False(Im(item.gameObject).raycastTarget);
