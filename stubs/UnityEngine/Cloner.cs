@@ -30,7 +30,7 @@ namespace UnityEngine
 
 		static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
 		{
-			var go = new GameObject(source.name, true) { tag = source.tag, layer = source.layer };
+			var go = new GameObject(source.name, true) { tag = source.tag };
 			go.activeSelfFlag = source.activeSelfFlag;
 			map[source] = go;
 			foreach (var c in source.components)

@@ -29,10 +29,6 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
-		public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-
 		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
@@ -63,16 +59,6 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
 
-		public void StopAllCoroutines() { Coroutines.StopAll(this); }
-
 		public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time); }
-
-		public void CancelInvoke() { Coroutines.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

@@ -45,7 +45,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
 		public event Action<AsyncOperation> completed;
 		internal void Complete() { isDone = true; completed?.Invoke(this); }
 	}
@@ -180,14 +179,9 @@ namespace UnityEngine
 			invokes.Add(new Invocation { target = target, method = method, due = Time.time + delay });
 		}
 
-		internal static void CancelInvoke(MonoBehaviour target, string method)
+		internal static void CancelInvoke(MonoBehaviour target)
 		{
-			invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return invokes.Any(i => ReferenceEquals(i.target, target) && i.method == method);
+			invokes.RemoveAll(i => ReferenceEquals(i.target, target));
 		}
 
 		internal static void RunInvokes()

@@ -170,7 +170,7 @@ namespace UnityEngine
 		{
 			if (c.destroyed) return;
 			if (c.awoken && active && c is Behaviour b && b.enabled) Send(c, "OnDisable", null, false);
-			if (c is MonoBehaviour mb) { Coroutines.StopAll(mb); Coroutines.CancelInvoke(mb, null); }
+			if (c is MonoBehaviour mb) { Coroutines.StopAll(mb); Coroutines.CancelInvoke(mb); }
 			if (c.awoken) Send(c, "OnDestroy", null, false);
 			c.destroyed = true;
 		}

@@ -5,8 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
@@ -14,7 +12,6 @@ namespace UnityEngine
 		internal bool keptOnLoad;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 
@@ -104,11 +101,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false); }
-
 		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true); }
 
 		/// <summary>An active object by name, or by a path of names from a root ("Canvas/Panel").</summary>
 		public static GameObject Find(string name)

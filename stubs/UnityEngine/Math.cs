@@ -123,9 +123,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = (float)Math.PI;
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static float Min(float a, float b) { return Math.Min(a, b); }
 		public static float Max(float a, float b) { return Math.Max(a, b); }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
@@ -137,16 +135,11 @@ namespace UnityEngine
 			return to * t + from * (1f - t);
 		}
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-		public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
 	}
 
 	public static class Random
 	{
-		static System.Random source = new System.Random();
-		/// <summary>The host can make rolls repeatable.</summary>
-		public static void InitState(int seed) { source = new System.Random(seed); }
+		static readonly System.Random source = new System.Random();
 		public static int Range(int min, int max) { return max <= min ? min : source.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)source.NextDouble() * (max - min); }
 	}

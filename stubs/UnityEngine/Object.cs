@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
 		public static bool operator ==(Object a, Object b)
@@ -46,8 +44,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
 
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
-
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

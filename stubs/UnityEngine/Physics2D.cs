@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public Vector2 offset;
-		public bool isTrigger;
 		internal virtual Vector2 Size { get { return Vector2.zero; } }
 	}
 
@@ -31,7 +30,7 @@ namespace UnityEngine
 
 		static bool Live(Collider2D c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
-		static bool HasBody(Collider2D c) { return c.GetComponentInParent<Rigidbody2D>() != null; }
+		static bool HasBody(Collider2D c) { return c.gameObject.GetComponentInParent<Rigidbody2D>() != null; }
 
 		static bool Overlap(Collider2D a, Collider2D b)
 		{

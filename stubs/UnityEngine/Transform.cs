@@ -41,22 +41,9 @@ namespace UnityEngine
 
 		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
-		public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
-
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 
 		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
-
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-
-		public void SetAsLastSibling()
-		{
-			if (parentTransform == null) return;
-			parentTransform.children.Remove(this);
-			parentTransform.children.Add(this);
-		}
 
 		public Transform Find(string childName)
 		{

@@ -59,7 +59,6 @@ namespace UnityEngine
 	{
 		public float alpha = 1f;
 		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 
 	public sealed class Sprite : Object { }
