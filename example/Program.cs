@@ -16,7 +16,7 @@ public static class Program
 		Engine.RunFor(2f);
 
 		var audio = AudioManager.Instance;
-		var save = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
+		var save = Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 		Console.WriteLine("Save data loaded: " + AppData.HasInitialized + (File.Exists(save) ? " (from " + save + ")" : " (no save yet: first-launch defaults)"));
 		Console.WriteLine("Stage reached: " + AppData.MaxStageNumber + " (achievement " + AppData.GetAchievementRate() + "%)");
 		Console.WriteLine("Sound: " + (AppData.IsSoundOn ? "on" : "off"));

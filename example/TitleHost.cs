@@ -27,8 +27,8 @@ public static class TitleHost
 			"dialogCanvasGroup", dialogPanel.GetComponent<CanvasGroup>(), "fadeCanvasGroup", fadeCanvas.GetComponent<CanvasGroup>(),
 			"fadeAnimator", fadeAnimator, "dialogAnimator", dialogAnimator);
 		var fadeEvents = fadeCanvas.AddComponent<FadeAnimeFinidhedEvent>();
-		UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(fadeEvents, "onFinishedFadeInEvent"), fadeManager.OnFinishedFadeIn);
-		UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(fadeEvents, "onFinishedFadeOutEvent"), fadeManager.OnFinishedFadeOut);
+		Wire(fadeEvents, "onFinishedFadeInEvent", fadeManager.OnFinishedFadeIn);
+		Wire(fadeEvents, "onFinishedFadeOutEvent", fadeManager.OnFinishedFadeOut);
 
 		var audio = new GameObject("AudioManager");
 		audio.transform.SetParent(root.transform);
@@ -98,9 +98,9 @@ public static class TitleHost
 		finger2.SetActive(false);
 		var item = Ui("Item", dialog.transform);
 		var fingerEvents = finger.AddComponent<AnimationFinishedEvent>();
-		UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(fingerEvents, "onFinishedAnimationEvent"), howTo.OnTapCloset);
-		UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(item.AddComponent<AnimationFinishedEvent>(), "onFinishedAnimationEvent"), howTo.OnFinishedDragItem);
-		UnityEditor.Events.UnityEventTools.AddPersistentListener(Get<UnityEngine.Events.UnityEvent>(finger2.AddComponent<AnimationFinishedEvent>(), "onFinishedAnimationEvent"), howTo.OnFinishedPutItem);
+		Wire(fingerEvents, "onFinishedAnimationEvent", howTo.OnTapCloset);
+		Wire(item.AddComponent<AnimationFinishedEvent>(), "onFinishedAnimationEvent", howTo.OnFinishedDragItem);
+		Wire(finger2.AddComponent<AnimationFinishedEvent>(), "onFinishedAnimationEvent", howTo.OnFinishedPutItem);
 		var hint = Ui("HintText", dialog.transform, typeof(Text));
 		var changeRoom = Ui("ChangeRoomText", dialog.transform, typeof(Text));
 		hint.SetActive(false);

@@ -56,8 +56,6 @@ public class AdsShareRankingTests : World
 		Assert.Equal(tablet ? "YOUR_ANDROID_TABLET_BANNER_AD_UNIT_ID" : "YOUR_ANDROID_BANNER_AD_UNIT_ID", banner.AdUnitId);
 		Assert.Equal(AdPosition.Bottom, banner.Position);
 		Assert.True(banner.Loaded && banner.Visible);
-		Screen.width = 640;
-		Screen.height = 1136;
 	}
 
 	[Fact]

@@ -17,7 +17,6 @@ public class AudioFadeScreenTests : World, IDisposable
 
 	public AudioFadeScreenTests()
 	{
-		AppData.LoadGameData();
 		MainCamera();
 		TitleHost.Managers();
 		audio = AudioManager.Instance;
@@ -30,9 +29,6 @@ public class AudioFadeScreenTests : World, IDisposable
 	void IDisposable.Dispose()
 	{
 		Application.logMessageReceived -= Log;
-		Screen.width = 640; Screen.height = 1136; Screen.dpi = 326; Screen.safeArea = new Rect(0, 0, 640, 1136);
-		SystemInfo.operatingSystem = "Android OS 9 / API-28"; SystemInfo.graphicsDeviceName = "Adreno (TM) 540";
-		Input.Touches.Clear();
 		Dispose();
 	}
 

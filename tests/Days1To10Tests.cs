@@ -29,7 +29,7 @@ public class Days1To10Tests : World
 	static AnimationFinishedEvent Relay(Component c, UnityAction a = null)
 	{
 		var e = c.gameObject.AddComponent<AnimationFinishedEvent>();
-		if (a != null) UnityEventTools.AddPersistentListener(Get<UnityEvent>(e, "onFinishedAnimationEvent"), a);
+		if (a != null) Wire(e, "onFinishedAnimationEvent", a);
 		return e;
 	}
 	static AngryMan Man(Stage s, Kind kind, float x, float y, UnityAction put = null, UnityAction touch = null, params object[] f)
@@ -40,7 +40,7 @@ public class Days1To10Tests : World
 	static Player Friend(Stage s, PK kind, bool canCatch, UnityAction miss = null, bool on = true)
 	{
 		var p = Player(s.Panel, kind, canCatch);
-		if (miss != null) UnityEventTools.AddPersistentListener(Get<UnityEvent>(p, "onMissCatchEvent"), miss);
+		if (miss != null) Wire(p, "onMissCatchEvent", miss);
 		p.gameObject.SetActive(on);
 		return p;
 	}

@@ -16,7 +16,6 @@ public class SceneFlowTests : World
 
 	public SceneFlowTests()
 	{
-		AppData.LoadGameData();
 		Scene("TitleScene", c => c.AddComponent<SceneBase>());
 		Scene("StageSelectScene", Select);
 		Scene("GameBeforeScene", Intro);

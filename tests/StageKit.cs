@@ -104,8 +104,8 @@ public static class StageKit
 		var go = Pic(name, parent, x, y);
 		go.AddComponent<BoxCollider2D>().size = new Vector2(160, 160);
 		var tray = Add<T>(go, "canPutItemKind", kind);
-		if (onPut != null) UnityEventTools.AddPersistentListener(Get<UnityEvent>(tray, "itemPutEvent"), onPut);
-		if (onTouch != null) UnityEventTools.AddPersistentListener(Get<UnityEvent>(tray, "touchEvent"), onTouch);
+		if (onPut != null) Wire(tray, "itemPutEvent", onPut);
+		if (onTouch != null) Wire(tray, "touchEvent", onTouch);
 		return Set(tray, fields);
 	}
 

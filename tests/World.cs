@@ -1,4 +1,4 @@
-// Test helpers: each test starts a fresh launch in its own save folder; the engine world is static, so tests run one at a time.
+// Test helpers: each test starts a fresh launch on a default device in its own save folder; the engine world is static, so tests run one at a time.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,21 +20,24 @@ public abstract class World : IDisposable
 		Application.streamingAssetsPath = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
 		Application.platform = RuntimePlatform.Android;
 		Application.systemLanguage = SystemLanguage.Japanese;
+		Screen.width = 640;
+		Screen.height = 1136;
+		Screen.dpi = 326f;
+		Screen.safeArea = new Rect(0, 0, 640, 1136);
+		SystemInfo.operatingSystem = "Android OS 9 / API-28";
+		SystemInfo.graphicsDeviceName = "Adreno (TM) 540";
+		Input.Touches.Clear();
 		Relaunch();
 	}
 
 	static List<KeyValuePair<FieldInfo, object>> initialStatics;
 
-	/// <summary>A new launch of the app: the engine's world, the host's settings and the game's static state start again; the save file stays.</summary>
+	/// <summary>A new launch of the app: the engine's world and the game's static state start again; the save file stays.</summary>
 	protected static void Relaunch()
 	{
 		Engine.Reset();
 		GoogleMobileAds.AdStandIn.Reset();
 		Debug.unityLogger.logEnabled = true;
-		Screen.width = 640;
-		Screen.height = 1136;
-		Screen.safeArea = new Rect(0, 0, 640, 1136);
-		Input.Touches.Clear();
 		initialStatics = initialStatics ?? GameStatics().Select(f => new KeyValuePair<FieldInfo, object>(f, f.GetValue(null))).ToList();
 		foreach (var pair in initialStatics)
 		{

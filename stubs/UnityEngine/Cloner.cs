@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine.Events;
 
@@ -9,7 +10,7 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
+		internal static Object Instantiate(Object original)
 		{
 			if (original is ScriptableObject)
 			{
@@ -23,7 +24,6 @@ namespace UnityEngine
 			clone.name = sourceGo.name + "(Clone)";
 			foreach (var pair in map)
 				if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
-			if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
 			if (clone.activeInHierarchy) Wake(clone);
 			return original is GameObject ? clone : map[original];
 		}
@@ -107,15 +107,15 @@ namespace UnityEngine
 
 	internal static class Serializer
 	{
-		/// <summary>The fields Unity serializes: public or [SerializeField], not static, const, readonly or [NonSerialized].</summary>
-		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+		/// <summary>The fields Unity serializes, base class first: public or [SerializeField], not static, const, readonly or [NonSerialized].</summary>
+		internal static List<FieldInfo> SerializedFields(Type type)
 		{
+			var fields = new List<FieldInfo>();
 			for (var t = type; t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (f.IsInitOnly || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) yield return f;
-				}
+				fields.InsertRange(0, t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Where(f => !f.IsInitOnly && !f.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(f.FieldType)
+						&& (f.IsPublic || f.IsDefined(typeof(SerializeField), false))));
+			return fields;
 		}
 
 		/// <summary>After AddComponent, null UnityEvent and List fields are created, as Unity's serializer does.</summary>

@@ -70,8 +70,6 @@ namespace UnityEngine
 			if (was != go.activeInHierarchy) ActivationChanged(go, !was);
 		}
 
-		internal static void HierarchyChanged(GameObject go) { }
-
 		static void ActivationChanged(GameObject go, bool nowActive)
 		{
 			foreach (var c in go.components.ToArray())

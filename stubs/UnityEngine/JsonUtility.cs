@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -23,20 +24,12 @@ namespace UnityEngine
 
 		public static string ToJson(object obj)
 		{
-			return ToJson(obj, false);
-		}
-
-		public static string ToJson(object obj, bool prettyPrint)
-		{
 			if (obj == null)
 			{
 				return "";
 			}
 			var options = new JsonWriterOptions
 			{
-				Indented = prettyPrint,
-				IndentSize = 4,
-				NewLine = "\n",
 				Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
 			};
 			using (var stream = new MemoryStream())
@@ -55,7 +48,7 @@ namespace UnityEngine
 			return result == null ? default(T) : (T)result;
 		}
 
-		public static object FromJson(string json, Type type)
+		static object FromJson(string json, Type type)
 		{
 			if (type == null)
 			{
@@ -94,28 +87,6 @@ namespace UnityEngine
 				throw new ArgumentException("JSON must represent an object type.");
 			}
 			return document;
-		}
-
-		// The fields Unity's serializer keeps, base class fields first.
-		static List<FieldInfo> SerializedFields(Type type)
-		{
-			var fields = new List<FieldInfo>();
-			for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
-			{
-				var own = new List<FieldInfo>();
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false))
-						&& !f.IsInitOnly
-						&& !f.IsDefined(typeof(NonSerializedAttribute), false)
-						&& IsSupported(f.FieldType))
-					{
-						own.Add(f);
-					}
-				}
-				fields.InsertRange(0, own);
-			}
-			return fields;
 		}
 
 		static bool IsSupported(Type t)
@@ -173,7 +144,7 @@ namespace UnityEngine
 			writer.WriteStartObject();
 			if (depth < MaxDepth)
 			{
-				foreach (FieldInfo f in SerializedFields(obj.GetType()))
+				foreach (FieldInfo f in Serializer.SerializedFields(obj.GetType()).Where(f => IsSupported(f.FieldType)))
 				{
 					writer.WritePropertyName(f.Name);
 					WriteValue(writer, f.FieldType, f.GetValue(obj), depth);
@@ -234,7 +205,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			foreach (FieldInfo f in SerializedFields(target.GetType()))
+			foreach (FieldInfo f in Serializer.SerializedFields(target.GetType()).Where(f => IsSupported(f.FieldType)))
 			{
 				if (json.TryGetProperty(f.Name, out JsonElement value))
 				{

@@ -51,24 +51,7 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
 		}
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, false); }
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false); }
-
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			var clone = (T)Cloner.Instantiate(original, null, false);
-			var t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return clone;
-		}
-
-		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original); }
 
 		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 

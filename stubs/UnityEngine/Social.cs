@@ -10,8 +10,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		void Authenticate(Action<bool> callback);
 		bool authenticated { get; }
-		string userName { get; }
-		string id { get; }
 	}
 }
 
@@ -60,10 +58,6 @@ namespace UnityEngine
 		sealed class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-
-			public string userName { get { return "Local User"; } }
-
-			public string id { get { return "0"; } }
 
 			public void Authenticate(Action<bool> callback)
 			{

@@ -28,7 +28,6 @@ namespace UnityEngine
 			parentTransform = newParent;
 			if (newParent != null) newParent.children.Add(this);
 			if (worldPositionStays) position = world;
-			Engine.HierarchyChanged(gameObject);
 		}
 
 		public Vector3 position
@@ -36,8 +35,6 @@ namespace UnityEngine
 			get { return parentTransform == null ? localPosition : parentTransform.position + localPosition; }
 			set { localPosition = parentTransform == null ? value : value - parentTransform.position; }
 		}
-
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 
 		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
