@@ -32,8 +32,8 @@ public class GameScene15 : GameScene14 {
             finishedEvent: () => {
                 banana.GetComponent<Image>().sprite = bananaOpenImage;
                 angryMan.gameObject.SetActive(true);
-                StartCoroutine(angryMan.GetAngry());
                 SingletonMonoBehaviour<FadeManager>.Instance.RemoveTouchGurd();
+                StartCoroutine(angryMan.GetAngry());
             }
         ));
     }

@@ -35,7 +35,7 @@ public class SoundButton : MonoBehaviour
 		if (AppData.IsSoundOn) {
 			image.sprite = images.SoundOnImage;
 			// Turning sound back on restarts the BGM recorded in AppData.CurrentAudioName.
-			AudioManager.Instance.PlayBgm(AppData.CurrentAudioName);
+			AudioManager.Instance.PlayBgm(AppData.CurrentAudioName, true);
 		} else {
 			image.sprite = images.SoundOffImage;
 			AudioManager.Instance.StopAllSounds();

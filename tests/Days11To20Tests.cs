@@ -230,7 +230,7 @@ public class Days11To20Tests : World
 		Engine.RunFor(3.5f);
 		Assert.Equal(-320f, Rt(banana).anchoredPosition.y);
 		Assert.Equal("OpenBanana", Spr(banana.transform));
-		Assert.True(man.gameObject.activeSelf);
+		Assert.True(man.gameObject.activeSelf && Guard);
 		Fails();
 	}
 
@@ -428,8 +428,10 @@ public class Days11To20Tests : World
 		Assert.True(Part("boy").gameObject.activeSelf && Part("girl").gameObject.activeSelf && Get<Text>(s.Scene, "findOutText").gameObject.activeSelf);
 		Engine.RunFor(0.5f);
 		Assert.Equal(new[] { "BoyPleased", "GirlPleased" }, new[] { Spr(Part("boy")), Spr(Part("girl")) });
+		Assert.True(Engine.RunUntil(() => GameObject.Find("Bgm").GetComponent<AudioSource>().clip.name == "bgmMain"));
+		Engine.RunFor(0.45f);
+		Assert.Null(Dialog("CompleteDialog"));
 		Assert.NotNull(WaitDialog("CompleteDialog"));
-		Assert.Equal("bgmMain", GameObject.Find("Bgm").GetComponent<AudioSource>().clip.name);
 		Assert.True(audio.IsPlayingBgm && Guard);
 		Assert.Contains("seWin", Se());
 		Assert.Equal(1, AppData.TodaysClearCount);

@@ -134,9 +134,10 @@ public class Days1To10Tests : World
 	[Theory, InlineData(0), InlineData(1), InlineData(2)]
 	public void Day3TouchingTheAngryManOrTheFriendOrShootingTheFriendFails(int way)
 	{
-		var (_, man, player, gun, spot, demon) = Day3();
+		var (g, man, player, gun, spot, demon) = Day3();
 		if (way == 0) Tap(man); else if (way == 1) Tap(player); else { PickUp(gun); DragOnto(gun, spot); }
 		Assert.Equal("ManLose", Failed());
+		Assert.Equal(way < 2 ? 0f : 180f, Get<Image>(g, "waterGun").rectTransform.eulerAngles.y);
 		Assert.Equal(way < 2 ? "DemonLose" : "Demon", demon.sprite.name);
 		Assert.Equal("GetAngry", Playing(man));
 	}

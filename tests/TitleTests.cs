@@ -28,7 +28,7 @@ public class TitleTests : World
 		Assert.Equal(5, AppData.MaxStageNumber);
 		var banner = GoogleMobileAds.AdStandIn.LastBanner;
 		Assert.True(banner.Loaded && banner.Visible && banner.Calls.Contains("Show"));
-		Assert.True(Bgm().isPlaying);
+		Assert.True(Bgm().isPlaying && Bgm().loop);
 		Assert.Equal("bgmSka", Bgm().clip.name);
 		Assert.Equal("SoundOn", SoundImage().name);
 

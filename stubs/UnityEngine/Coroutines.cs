@@ -129,7 +129,6 @@ namespace UnityEngine
 						co.ready = () => false;
 						running.Add(child);
 						Advance(child);
-						if (child.done) continue;
 						return;
 					default:
 						co.ready = () => Time.frameCount > frame;

@@ -61,11 +61,13 @@ namespace UnityEngine
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 
-		// Only rotations about z are kept exactly; that is all the 2D scripts use.
+		// Euler angles in degrees, turned about z, then x, then y, as in Unity; eulerAngles reads back x, y and z in [0, 360).
 		public static Quaternion Euler(Vector3 euler)
 		{
-			double half = euler.z * Math.PI / 360.0;
-			return new Quaternion(0, 0, (float)Math.Sin(half), (float)Math.Cos(half));
+			double hx = euler.x * Math.PI / 360.0, hy = euler.y * Math.PI / 360.0, hz = euler.z * Math.PI / 360.0;
+			double cx = Math.Cos(hx), sx = Math.Sin(hx), cy = Math.Cos(hy), sy = Math.Sin(hy), cz = Math.Cos(hz), sz = Math.Sin(hz);
+			return new Quaternion((float)(cy * sx * cz + sy * cx * sz), (float)(sy * cx * cz - cy * sx * sz),
+				(float)(cy * cx * sz - sy * sx * cz), (float)(cy * cx * cz + sy * sx * sz));
 		}
 
 		public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
@@ -74,10 +76,13 @@ namespace UnityEngine
 		{
 			get
 			{
-				float z = (float)(Math.Atan2(this.z, w) * 360.0 / Math.PI);
-				return new Vector3(0, 0, (z % 360f + 360f) % 360f);
+				double m12 = 2.0 * (y * z - w * x), m02 = 2.0 * (x * z + w * y), m22 = 1.0 - 2.0 * (x * x + y * y);
+				double m10 = 2.0 * (x * y + w * z), m11 = 1.0 - 2.0 * (x * x + z * z);
+				return new Vector3(Degrees(Math.Asin(Math.Max(-1.0, Math.Min(1.0, -m12)))), Degrees(Math.Atan2(m02, m22)), Degrees(Math.Atan2(m10, m11)));
 			}
 		}
+
+		static float Degrees(double radians) { float d = (float)(radians * 180.0 / Math.PI); return (d % 360f + 360f) % 360f; }
 	}
 
 	public struct Color
