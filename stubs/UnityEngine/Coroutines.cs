@@ -90,50 +90,47 @@ namespace UnityEngine
 
 		static void Advance(Coroutine co)
 		{
-			while (true)
+			bool more;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e) { Engine.Report(e); more = false; }
+			if (co.done) return;
+			if (!more) { Finish(co); return; }
+			var current = co.routine.Current;
+			co.phase = Phase.Update;
+			int frame = Time.frameCount;
+			switch (current)
 			{
-				bool more;
-				try { more = co.routine.MoveNext(); }
-				catch (Exception e) { Engine.Report(e); more = false; }
-				if (co.done) return;
-				if (!more) { Finish(co); return; }
-				var current = co.routine.Current;
-				co.phase = Phase.Update;
-				int frame = Time.frameCount;
-				switch (current)
-				{
-					case null:
-						co.ready = () => Time.frameCount > frame;
-						return;
-					case WaitForSeconds wait:
-						float until = Time.time + wait.seconds;
-						co.ready = () => Time.time >= until - 1e-4f;
-						return;
-					case WaitForFixedUpdate _:
-						co.phase = Phase.FixedUpdate;
-						co.ready = () => Time.frameCount > frame;
-						return;
-					case WaitForEndOfFrame _:
-						co.phase = Phase.EndOfFrame;
-						co.ready = () => true;
-						return;
-					case Coroutine other:
-						co.ready = () => other.done;
-						return;
-					case AsyncOperation op:
-						co.ready = () => op.isDone;
-						return;
-					case IEnumerator nested:
-						var child = new Coroutine { owner = co.owner, routine = nested, parent = co };
-						co.child = child;
-						co.ready = () => false;
-						running.Add(child);
-						Advance(child);
-						return;
-					default:
-						co.ready = () => Time.frameCount > frame;
-						return;
-				}
+				case null:
+					co.ready = () => Time.frameCount > frame;
+					return;
+				case WaitForSeconds wait:
+					float until = Time.time + wait.seconds;
+					co.ready = () => Time.time >= until - 1e-4f;
+					return;
+				case WaitForFixedUpdate _:
+					co.phase = Phase.FixedUpdate;
+					co.ready = () => Time.frameCount > frame;
+					return;
+				case WaitForEndOfFrame _:
+					co.phase = Phase.EndOfFrame;
+					co.ready = () => true;
+					return;
+				case Coroutine other:
+					co.ready = () => other.done;
+					return;
+				case AsyncOperation op:
+					co.ready = () => op.isDone;
+					return;
+				case IEnumerator nested:
+					var child = new Coroutine { owner = co.owner, routine = nested, parent = co };
+					co.child = child;
+					co.ready = () => false;
+					running.Add(child);
+					Advance(child);
+					return;
+				default:
+					co.ready = () => Time.frameCount > frame;
+					return;
 			}
 		}
 
