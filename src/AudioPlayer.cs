@@ -11,6 +11,8 @@ public class AudioPlayer : MonoBehaviour
 {
 	private AudioSource audioSource;
 	private IEnumerator waitForFinishPlayCoroutine;
+	// フェードアウト開始時の音量（フェード中のみ値を持つ）
+	private float? fadeOutStartVolume;
 
 	public UnityAction OnFinishedPlayEvent { get; set; }
 
@@ -217,12 +219,9 @@ public class AudioPlayer : MonoBehaviour
 	public void PlayOneShotWarmUp (AudioClip clip)
 	{
 		if (clip) {
-			// Volume is restored right after the call; PlayOneShot takes the volume at the moment
-			// it is called, so the warm-up stays silent.
-			float tmp = audioSource.volume;
-			audioSource.volume = 0f;
-			this.audioSource.PlayOneShot (clip);
-			audioSource.volume = tmp;
+			// The source's volume applies to a one-shot for as long as it plays, so the warm-up is
+			// kept silent by its own volume scale of 0.
+			this.audioSource.PlayOneShot (clip, 0f);
 		} else {
 			Debug.Log ("AudioClipが空です");
 		}
@@ -238,7 +237,12 @@ public class AudioPlayer : MonoBehaviour
 			float startTime = Time.time;
 			float currentTime = 0;
 			float startVolume = audioSource.volume;
+			fadeOutStartVolume = startVolume;
 			while (true) {
+				// Stop ends the fade, so a track played after it keeps its volume.
+				if (fadeOutStartVolume == null) {
+					yield break;
+				}
 				// Progress from 0 to 1; with fadeTime 2 at 1 second in, the volume is half the
 				// start value.
 				currentTime = (Time.time - startTime) / fadeTime;
@@ -265,6 +269,12 @@ public class AudioPlayer : MonoBehaviour
 		if (waitForFinishPlayCoroutine != null) {
 			this.StopCoroutine (waitForFinishPlayCoroutine);
 			this.waitForFinishPlayCoroutine = null;
+		}
+
+		// フェード中なら開始時の音量に戻す
+		if (fadeOutStartVolume != null) {
+			audioSource.volume = fadeOutStartVolume.Value;
+			fadeOutStartVolume = null;
 		}
 
 		audioSource.Stop ();

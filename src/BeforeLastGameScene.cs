@@ -149,6 +149,7 @@ public class BeforeLastGameScene : BeforeGameScene
             AppData.DidWatchLastEvent = true;
         }
 
+        beforeGameAction = null;
 		ChangeGameScene();
 	}
 }

@@ -78,15 +78,15 @@ public static class Constants
 	/// </summary>
 	public static DeviceType CurrentDeviceType {
 		get {
-			// 16:10であればアスペクト比1.6
-			if ((float)Screen.width / Screen.height == 1.6f) {
+			// 16:10であればアスペクト比1.6（縦向きでも長辺÷短辺で判定）
+			if ((float)Mathf.Max (Screen.width, Screen.height) / Mathf.Min (Screen.width, Screen.height) == 1.6f) {
 				Debug.Log (string.Format ("端末はAndroidTablet_w{0}_h{1}", Screen.width, Screen.height));
 				return DeviceType.AndroidTablet;
 			}
 
 			bool isTablet = false;
-			// 2048x1536の場合
-			if (Screen.width == 2048 && Screen.height == 1536) {
+			// 2048x1536の場合（縦向きの1536x2048も）
+			if (Mathf.Max (Screen.width, Screen.height) == 2048 && Mathf.Min (Screen.width, Screen.height) == 1536) {
 				isTablet = true;
 				Debug.Log (string.Format ("端末はAndroidTablet_w{0}_h{1}", Screen.width, Screen.height));
 				return DeviceType.AndroidTablet;

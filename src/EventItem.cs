@@ -15,8 +15,9 @@ public class EventItem : ItemBase,IEndDragHandler
             .Where((collider) => {
                 var itemTray = collider.gameObject.GetComponent<ItemTrayBase>();
                 // Unlike ItemBase, any tray that accepts either the right item or wrong items
-                // qualifies here; the right-item check happens on drop.
-                return itemTray.CanPutItem || itemTray.CanPutWrongItem;
+                // qualifies here; the right-item check happens on drop. Colliders without a tray,
+                // such as other items, never qualify.
+                return itemTray != null && (itemTray.CanPutItem || itemTray.CanPutWrongItem);
             })
             .Subscribe((collider) =>
             {

@@ -161,12 +161,12 @@ public class FadeManager :SingletonMonoBehaviour<FadeManager>{
     public void OnFinishedFadeOutDialog(){
         dialogPanel.gameObject.SetActive(false);
         RemoveDialog();
+        ShowsDialog = false;
+        PlayingDialogAnimation = false;
         if(onFinishedDialogFadeEvent != null){
             onFinishedDialogFadeEvent();
             onFinishedDialogFadeEvent = null;
         }
-        ShowsDialog = false;
-        PlayingDialogAnimation = false;
     }
 
 
@@ -331,15 +331,15 @@ public class FadeManager :SingletonMonoBehaviour<FadeManager>{
             dialogCanvasGroup.alpha = Mathf.Lerp(1.0f,0.0f,(Time.time - startTime));
             if(Time.time - startTime >= 1.0f){
                 dialogPanel.gameObject.SetActive(false);
-                // RemoveDialog already clears ShowsDialog before onFinished runs. Alpha is reset
-                // to 1 afterwards for the next dialog.
+                // Alpha and the flags are reset before onFinished runs, so a dialog it opens
+                // keeps its own.
                 RemoveDialog();
-                if(onFinished != null){
-                    onFinished();
-                }
                 dialogCanvasGroup.alpha = 1.0f;
                 ShowsDialog = false;
                 PlayingDialogAnimation = false;
+                if(onFinished != null){
+                    onFinished();
+                }
                 break;
             }
             yield return null;

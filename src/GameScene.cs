@@ -23,8 +23,8 @@ public class GameScene : SceneBase {
         // 勝利時の効果音を再生する
         SingletonMonoBehaviour<AudioManager>.Instance.PlaySe(AudioData.AudioName.SeWin);
 
-        // Progress unlocks the stage after the current one even if a later stage was already
-        // reached.
+        // Progress unlocks the stage after the current one; AppData keeps the highest stage
+        // reached, so replaying an earlier stage locks nothing again.
         AppData.TodaysClearCount++;
 
         AppData.MaxStageNumber = AppData.StageNumber + 1;

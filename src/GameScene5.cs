@@ -41,7 +41,6 @@ public class GameScene5 : GameScene
     /// </summary>
     public void OnLureCatEvent()
     {
-        // From the fifth lure on nothing moves, so the guard shown here is never removed.
         SingletonMonoBehaviour<FadeManager>.Instance.ShowTouchGurad();
         // Each lure moves the cat one step: a left move, then a second left move that brings in
         // the right-room cat, then right-room moves on the third and fourth lures; from the fifth
@@ -89,6 +88,8 @@ public class GameScene5 : GameScene
                 break;
 
             default:
+                // Nothing moves, so the guard comes down at once.
+                SingletonMonoBehaviour<FadeManager>.Instance.RemoveTouchGurd();
                 break;
         }
 

@@ -89,7 +89,8 @@ public class ItemBase : UIBehaviour, IPointerDownHandler, IDragHandler, IEndDrag
     {
         //アイテム置き場に入った時
         this.OnTriggerEnter2DAsObservable()
-            .Where((collider) => collider.gameObject.GetComponent<ItemTrayBase>().CanPutItemKind == currentItemKind
+            .Where((collider) => collider.gameObject.GetComponent<ItemTrayBase>() != null
+            && collider.gameObject.GetComponent<ItemTrayBase>().CanPutItemKind == currentItemKind
             && collider.gameObject.GetComponent<ItemTrayBase>().CanPutItem)
             .Subscribe((collider) =>
             {

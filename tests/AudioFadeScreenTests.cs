@@ -106,6 +106,15 @@ public class AudioFadeScreenTests : World, IDisposable
 		Engine.RunFor(1.05f);
 		Assert.False(audio.IsPlayingBgm);
 		Assert.Equal(1f, Source("Bgm").volume);
+
+		audio.PlayBgm(A.BgmMain, true);
+		audio.FadeOutBgm(2f);
+		Engine.RunFor(1f);
+		audio.StopBgm();
+		audio.PlayBgm(A.BgmSub, true);
+		Engine.RunFor(2f);
+		Assert.True(audio.IsPlayingBgm);
+		Assert.Equal(1f, Source("Bgm").volume);
 	}
 
 	[Fact]

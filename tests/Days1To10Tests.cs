@@ -224,6 +224,8 @@ public class Days1To10Tests : World
 		Assert.False(left.gameObject.activeSelf);
 		Assert.True(right.gameObject.activeSelf && man.CanPutItem);
 		Lure(); Lure();
+		Tap(lure);
+		Assert.False(Guard);
 		Assert.Equal((new Vector3(400, 0), "Cat"), (right.transform.localPosition, Playing(right)));
 		DragOnto(colas[0], man);
 		Assert.Equal("GetAngry", Playing(man));

@@ -88,6 +88,7 @@ public class StageMechanicsTests : World
 		int got = 0;
 		item.OnGetItem.AddListener(() => got++);
 		var tray = Tray<ItemTrayBase>("Dish", s.Panel, Kind.Cola, 300, 200, put.Hit);
+		var stone = Item<ItemBase>("Stone", s.Panel, Kind.Stone, 500, 100);
 		Engine.Step(1);
 		Tap(item);
 		var dialog = WaitDialog("GetItemDialog");
@@ -98,7 +99,7 @@ public class StageMechanicsTests : World
 		Engine.Step(1);
 		Assert.Equal(1, got);
 		Assert.True(item.gameObject.activeSelf);
-		DragOnto(item, tray);
+		Down(item); Drag(item, true, stone.transform.position, tray.transform.position); Engine.RunFor(0.5f);
 		Assert.Same(tray.transform, item.transform.parent);
 		Assert.Equal(1, put.Count);
 		Assert.Empty(Engine.Exceptions);
@@ -135,7 +136,7 @@ public class StageMechanicsTests : World
 		tray.WrongKindItemPutEvent = k => wrong = k;
 		Engine.Step(1);
 		PickUp(good); PickUp(bad);
-		DragOnto(bad, tray);
+		Down(bad); Drag(bad, true, good.transform.position, tray.transform.position); Engine.RunFor(0.5f);
 		Assert.Equal(Kind.Fish, wrong);
 		Assert.Equal(0, right.Count);
 		Assert.False(bad);

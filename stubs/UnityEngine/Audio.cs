@@ -23,7 +23,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		public float pitch = 1f;
 		public bool mute;
 		public AudioMixerGroup outputAudioMixerGroup;
@@ -31,8 +30,23 @@ namespace UnityEngine
 		bool playing, paused;
 		float startTime, pausedElapsed;
 
-		/// <summary>Each PlayOneShot: the clip and the volume it was heard at (host-readable).</summary>
+		/// <summary>Each PlayOneShot: the clip and the loudest volume it was heard at while it played (host-readable).</summary>
 		public readonly List<KeyValuePair<AudioClip, float>> OneShots = new List<KeyValuePair<AudioClip, float>>();
+		readonly List<float> oneShotScales = new List<float>(), oneShotEnds = new List<float>();
+		float currentVolume = 1f;
+
+		/// <summary>Applies at once to the one-shots still playing, as Unity's does; mute is taken at the PlayOneShot.</summary>
+		public float volume
+		{
+			get { return currentVolume; }
+			set
+			{
+				currentVolume = value;
+				for (int i = 0; i < OneShots.Count; i++)
+					if (Time.time < oneShotEnds[i])
+						OneShots[i] = new KeyValuePair<AudioClip, float>(OneShots[i].Key, Mathf.Max(OneShots[i].Value, value * oneShotScales[i]));
+			}
+		}
 
 		float Elapsed { get { return paused ? pausedElapsed : Mathf.Max(0f, Time.time - startTime) * Mathf.Abs(pitch); } }
 
@@ -57,7 +71,10 @@ namespace UnityEngine
 
 		public void PlayOneShot(AudioClip oneShot, float volumeScale)
 		{
-			OneShots.Add(new KeyValuePair<AudioClip, float>(oneShot, mute ? 0f : volume * volumeScale));
+			float scale = mute ? 0f : volumeScale;
+			oneShotScales.Add(scale);
+			oneShotEnds.Add(Time.time + oneShot.length);
+			OneShots.Add(new KeyValuePair<AudioClip, float>(oneShot, currentVolume * scale));
 		}
 
 		public void Pause()
