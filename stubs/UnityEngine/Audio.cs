@@ -33,7 +33,7 @@ namespace UnityEngine
 		/// <summary>Each PlayOneShot: the clip and the loudest volume it was heard at while it played (host-readable).</summary>
 		public readonly List<KeyValuePair<AudioClip, float>> OneShots = new List<KeyValuePair<AudioClip, float>>();
 		readonly List<float> oneShotScales = new List<float>(), oneShotEnds = new List<float>();
-		float currentVolume = 1f;
+		[SerializeField] float currentVolume = 1f;
 
 		/// <summary>Applies at once to the one-shots still playing, as Unity's does; mute is taken at the PlayOneShot.</summary>
 		public float volume
